@@ -337,6 +337,7 @@ public class GameLogic : MonoBehaviour {
 
     public void FinishCard(Card card) {
         selectedCards.Remove(card);
+        selectedText.text = selectedCards.Count + " / 5";
         tempCombination = null;
     }
 
@@ -354,7 +355,7 @@ public class GameLogic : MonoBehaviour {
 
     public void checkCombinations() {
         Combination currentCombination = new Combination(selectedCards);
-        if(currentCombination.getType() != Combination.Type.NONE) {
+        if(currentCombination.getType() != Combination.Type.INVALID) {
             if(tempCombination != null && currentCombination.GetRank() <= tempCombination.GetRank()) return;
             tempCombination = currentCombination;
             RemoveCardsFromHand(currentCombination.getCards());
@@ -713,6 +714,7 @@ public class GameLogic : MonoBehaviour {
                 return;
             }
         }
+        selectedText.text = selectedCards.Count + " / 5";
     }
 
     public void MessagePlayer(string text) {
