@@ -293,8 +293,9 @@ public class GameTests : IDisposable
     [Fact]
     public void MenuStaysShutOverStartMenuAndGameOver()
     {
+        Press("About");
         Press("Menu");
-        Assert.Equal(GameLogic.State.START_MENU, logic.state);
+        Assert.True(logic.aboutCanvas.enabled);
         LoseAllLives();
         Press("Menu");
         Assert.False(logic.menuCanvas.enabled);
