@@ -200,15 +200,10 @@ namespace UnityEngine
 
         internal static void StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Resume((owner, routine, 0f));
-        }
-
-        private static void Resume((MonoBehaviour owner, IEnumerator routine, float until) c)
-        {
-            if (c.routine.MoveNext())
+            if (routine.MoveNext())
             {
-                var wait = c.routine.Current as WaitForSeconds;
-                coroutines.Add((c.owner, c.routine, time + (wait != null ? wait.seconds : 0f)));
+                var wait = routine.Current as WaitForSeconds;
+                coroutines.Add((owner, routine, time + (wait != null ? wait.seconds : 0f)));
             }
         }
 
@@ -225,10 +220,10 @@ namespace UnityEngine
             }
             foreach (var b in behaviours) Send(b, "Update");
             time += fixedDeltaTime;
-            foreach (var c in coroutines.ToList())
+            foreach (var c in coroutines.Where(c => c.owner.gameObject.destroyed || c.until <= time).ToList())
             {
-                if (c.owner.gameObject.destroyed || c.until <= time) coroutines.Remove(c);
-                if (!c.owner.gameObject.destroyed && c.until <= time) Resume(c);
+                coroutines.Remove(c);
+                if (!c.owner.gameObject.destroyed) StartCoroutine(c.owner, c.routine);
             }
         }
 
