@@ -124,11 +124,11 @@ public class GameTests : IDisposable
     {
         Press("Start");
         var flying = Spawn("2c");
-        Store("3c");
+        Engine.Click(Store("3c")[0].gameObject);
         Combine("As As");
         Assert.Equal("Lives: 11", logic.livesText.text);
         Assert.DoesNotContain(flying.gameObject, Engine.objects);
-        Assert.Equal("0 / 10", logic.storageCount.text);
+        Assert.Equal("0 / 10 0 / 5", logic.storageCount.text + " " + logic.selectedText.text);
         Combine("Kd Kd");
         Assert.Equal("Score: 260", logic.scoreText.text);
         Combine("5h 6h 7h 8h 9h");
@@ -152,6 +152,14 @@ public class GameTests : IDisposable
         Combine("9c 9d");
         Assert.Equal("Level: 3 Lives: 12", logic.levelText.text + " " + logic.livesText.text);
         Assert.Equal("You gained 2 new lives!", logic.spawnTextSmall.text);
+        Combine("2h 5h 9h Jh Kh");
+        Assert.Equal("Level: 3 Score: 448", logic.levelText.text + " " + logic.scoreText.text);
+        Combine("Ac Ad Kc Kh");
+        Assert.Equal("Level: 4 Score: 543", logic.levelText.text + " " + logic.scoreText.text);
+        Assert.False(logic.secondGoal.isOn);
+        typeof(GameLogic).GetMethod("initGame", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(logic, new object[] { 42 });
+        logic.ChangeScore(60000);
+        Assert.Equal("Level: 42", logic.levelText.text);
     }
 
     [Fact]

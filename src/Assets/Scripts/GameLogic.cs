@@ -348,7 +348,7 @@ public class GameLogic : MonoBehaviour {
                 levelPass = false;
             }
         }
-        if(levelPass) {
+        if(levelPass && level < levels.Count) {
             LevelUp();
         }
     }
@@ -360,6 +360,7 @@ public class GameLogic : MonoBehaviour {
             tempCombination = currentCombination;
             RemoveCardsFromHand(currentCombination.getCards());
             int points = currentCombination.GetPoints();
+            Level combinationLevel = currentLevel;
             ChangeScore(points);
 
             AudioClip scoreSound = lowScoreAudio;
@@ -436,7 +437,7 @@ public class GameLogic : MonoBehaviour {
                 }
             }
 
-            foreach(Goal g in currentLevel.GetGoals()) {
+            foreach(Goal g in combinationLevel.GetGoals()) {
                 if(g.GetType() == Goal.GoalType.COMBINATION) {
                     if(g.GetCombination().getType() == currentCombination.getType()) {
                         if(!g.isOk()) {
@@ -462,6 +463,7 @@ public class GameLogic : MonoBehaviour {
                     c.Destroy();
                 }
                 hand.Clear();
+                selectedCards = new List<Card>();
 
                 if(social.IsConnected()) {
                     social.AddBomb();
