@@ -28,7 +28,7 @@ public class GameLogic : MonoBehaviour {
     public static float CARD_OFFSCREEN_X = 9.7f;
     public static float CARD_OFFSCREEN_Y = -6.1f;
 
-    private static int START_SCORE = 1 * 0;
+    private static int START_SCORE = 0;
 
     private Hand hand;
     private Combination tempCombination;
@@ -502,7 +502,7 @@ public class GameLogic : MonoBehaviour {
         CheckGoals();
         updateSpeed();
 
-        if(score == 2*0 + 501) {
+        if(score == 501) {
             social.AchieveCoStompi();
         }
     }
