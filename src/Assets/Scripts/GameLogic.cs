@@ -191,7 +191,7 @@ public class GameLogic : MonoBehaviour {
 
     void initGame(int level) {
         this.level = level;
-        currentLevel = (Level)levels.ToArray().GetValue(level - 1);
+        currentLevel = levels[level - 1];
 
         if(firstGoal != null) {
             firstGoal.enabled = false;
