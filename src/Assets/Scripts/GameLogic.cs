@@ -237,7 +237,7 @@ public class GameLogic : MonoBehaviour {
             }
         }
 
-        if(level == 1) {
+        if(level == START_LEVEL) {
             MessagePlayer("Welcome to the game!");
             lives = START_LIVES;
             score = START_SCORE;
@@ -705,7 +705,7 @@ public class GameLogic : MonoBehaviour {
             if(selectedCards.Count < maxSelected) {
                 selectedCards.Add(card);
                 card.setSelected(true);
-                if(selectedCards.Count == 5) {
+                if(selectedCards.Count == maxSelected) {
                     checkCombinations();
                 } else {
                     if(selectedCards.Count >= 2 && selectedCards.Count <= 4) {
