@@ -8,7 +8,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of ../shared/jobs.md, then the rules the jobs rest on, each played from the example's own scene.
+// One test for each job of the game, then the rules the jobs rest on, each played from the example's own scene.
 public class GameTests : IDisposable
 {
     private readonly StringWriter output = new StringWriter();
